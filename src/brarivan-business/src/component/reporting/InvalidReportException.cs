@@ -1,0 +1,70 @@
+using System;
+using System.Runtime.Serialization;
+using BrariVan.Framework.ErrorHandling;
+
+namespace BrariVan.Business.Reporting
+{
+
+    [Serializable]
+    public class InvalidReportException : ReportingException
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Default constructor.
+        /// </summary>
+        public InvalidReportException()
+        {
+        }
+
+        /// <summary>
+        /// Constructor with specified error code and list of parameters.
+        /// </summary>
+        /// <param name="code">Error code to include.</param>
+        /// <param name="parameters">List of parameters to include.</param>
+        /// <exception cref="ArgumentNullException">Thrown when code is null.</exception>
+        /// <exception cref="ArgumentException">Thrown when code.Value is Null or empty.</exception>
+        public InvalidReportException(ErrorCode code, params object[] parameters)
+            : base(code, parameters)
+        {
+        }
+
+        /// <summary>
+        /// Constructor with specified wrapped exception, error code and list of parameters.
+        /// </summary>
+        /// <param name="wrappedException">The wrapped exception.</param>
+        /// <param name="code">Error code to include.</param>
+        /// <param name="parameters">List of parameters to include.</param>
+        /// <exception cref="ArgumentNullException">Thrown when wrapped is null.</exception>
+        /// <exception cref="ArgumentNullException">Thrown when code is null.</exception>
+        /// <exception cref="ArgumentException">Thrown when code.Value is Null or empty.</exception>
+        public InvalidReportException(Exception wrappedException, ErrorCode code, params object[] parameters)
+            : base(wrappedException, code, parameters)
+        {
+        }
+
+        /// <summary>
+        /// Constructor with specified wrapped exception.
+        /// </summary>
+        /// <param name="wrappedException">The wrapped exception.</param>
+        /// <exception cref="ArgumentNullException">Thrown when wrapped is null.</exception>
+        public InvalidReportException(Exception wrappedException)
+            : base(wrappedException)
+        {
+        }
+
+        /// <summary>
+        /// Constructor required for serialization.
+        /// </summary>
+        /// <param name="info">Serialization data.</param>
+        /// <param name="context">Serialization context.</param>
+        /// <exception cref="ArgumentNullException">Thrown when info is null.</exception>
+        /// <exception cref="SerializationException">Thrown when deserializtion fails.</exception>
+        protected InvalidReportException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
+        #endregion
+    }
+}
