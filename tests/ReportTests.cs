@@ -144,12 +144,17 @@ namespace BrariVan.Business.Reporting.Tests
         }
 
         [Fact]
-        public void CreateReportsRegistry_RefusesADuplicateKey()
+        public void CreateReportsRegistry_RefusesMissingReportsAndADuplicateKey()
         {
             ConfigurationSection configuration = Reporting.Configuration;
             try
             {
                 ConfigurationSection changed = new ConfigurationSection(configuration);
+                changed.Element("Reports").Remove();
+                Reporting.SaveConfiguration(changed);
+                AssertCode(ReportingErrorCode.ReportsConfigurationMissing, () => _reporting.CreateReportsRegistry());
+
+                changed = new ConfigurationSection(configuration);
                 changed.Element("Reports").Add(changed.Element("Reports").Element("Report"));
                 Reporting.SaveConfiguration(changed);
                 AssertCode(ReportingErrorCode.ReportKeyAlreadyExists, () => _reporting.CreateReportsRegistry());
