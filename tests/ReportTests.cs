@@ -103,6 +103,16 @@ namespace BrariVan.Business.Reporting.Tests
         }
 
         [Fact]
+        public void CreateReportConfig_FromAStream_LoadsTheDocument_AndRefusesAnotherObject()
+        {
+            using (FileStream stream = File.OpenRead(TestSetup.StoragePath("sales.rpt")))
+            {
+                Assert.Equal(2, _reporting.GetReportParameterCount(_reporting.CreateReportConfig(ReportType.RPT, ReportSource.FileSystem, stream, null, null)));
+            }
+            AssertCode(ReportingErrorCode.WrongReportObjectType, () => _reporting.CreateReportConfig(ReportType.EXCEL, ReportSource.FileSystem, (object)"sales.xlsx", null, null));
+        }
+
+        [Fact]
         public void Observer_SeesPreAndPostOfACall()
         {
             RecordingObserver observer = (RecordingObserver)_reporting.Observer;
