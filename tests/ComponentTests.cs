@@ -1,3 +1,6 @@
+using System;
+using System.Reflection;
+using System.Runtime.Serialization;
 using BrariVan.Framework.Component;
 using Xunit;
 
@@ -40,6 +43,11 @@ namespace BrariVan.Business.Reporting.Tests
 
             Assert.Same(ReportingErrorCode.ReportFileNotFound, exception.ErrorCode);
             Assert.Equal("The specified report file missing.rpt cannot be found.", exception.Message);
+
+            SerializationInfo info = new SerializationInfo(typeof(ReportingException), new FormatterConverter());
+            exception.GetObjectData(info, new StreamingContext());
+            object copy = Activator.CreateInstance(typeof(ReportingException), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { info, new StreamingContext() }, null);
+            Assert.Same(ReportingErrorCode.ReportFileNotFound, ((ReportingException)copy).ErrorCode);
         }
     }
 }

@@ -50,9 +50,19 @@ namespace BrariVan.Framework.ErrorHandling
         protected BaseException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            ErrorCode = (ErrorCode)info.GetValue("ErrorCode", typeof(ErrorCode));
         }
 
         #endregion
+
+        /// <summary>
+        /// Writes the error code with the exception's data.
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("ErrorCode", ErrorCode, typeof(ErrorCode));
+        }
 
         /// <summary>
         /// The error code of this exception.
