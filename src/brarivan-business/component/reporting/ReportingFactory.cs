@@ -35,7 +35,7 @@ namespace BrariVan.Business.Reporting
                 // Initialize our class lookups for our wrapper and Observer class
                 if (!_isInitialized)
                 {
-                    // Node: Mutual exclusion so that only one instance at a time is being created
+                    // Note: Mutual exclusion so that only one instance at a time is being created
                     lock (FactoryInitializationLock)
                     {
                         if (!_isInitialized)
@@ -49,11 +49,9 @@ namespace BrariVan.Business.Reporting
                             }
 
                             // Create the class type for the wrapper implementation
-                            string className;
-                            className = ComponentInstanceType.Local.ToString();
+                            string className = ComponentInstanceType.Local.ToString();
     
-                            BrariVan.Utility.Common.Stopwatch transactionId;
-                            transactionId = Log.TraceIn(Reporting.ServiceLoggingCategory);
+                            BrariVan.Utility.Common.Stopwatch transactionId = Log.TraceIn(Reporting.ServiceLoggingCategory);
                             string[] components = _wrapperImplementationClass.Split(',');
                             string componentClassName = components[0].Substring(0, components[0].LastIndexOf(".")) + ".Reporting" + className + "," + components[1];
 
@@ -128,7 +126,7 @@ namespace BrariVan.Business.Reporting
         {
             get
             {
-                return (_observer);
+                return _observer;
             }
             set
             {
@@ -143,7 +141,7 @@ namespace BrariVan.Business.Reporting
         }
 
         private static bool _isInitialized = false;
-        private static object FactoryInitializationLock = new object(); // Node: Only one instance at a time
+        private static object FactoryInitializationLock = new object(); // Note: Only one instance at a time
 
         private static string _wrapperImplementationClass;
         private static Type _wrapperImplementationClassType;
